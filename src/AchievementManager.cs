@@ -293,12 +293,11 @@ public class AchievementManager {
 	
 	//***** Public Interface *****
 	public void RememberPlayerState() {
+		rememberedAchievements.Clear();
 		for (int i=0; i<allAchievements.Count; i++)
 		{
 			if (PlayerHasAchievedAchievement(allAchievements[i]))
 			{
-				// Appends without clearing, so calling this twice doubles the list and breaks the
-				// count comparison below.
 				rememberedAchievements.Add(allAchievements[i]);
 			}
 		}

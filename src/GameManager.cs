@@ -402,6 +402,9 @@ public class GameManager : MonoBehaviour {
     // Called by InGameGUI
     public static void MenuEndGame()
     {
+        Time.timeScale = 1.0f;
+        EZAnimator.instance.UnpauseAll();
+        SpriteAnimationPump.Instance.StartAnimationPump();
         instance.EndGame();
     }
 

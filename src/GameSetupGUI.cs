@@ -396,7 +396,7 @@ public class gameSetupGUI : MonoBehaviour {
 		PlayerStats.GameSetupPlayer3State = buttonCompBlue.StateNum;
 		PlayerStats.GameSetupPlayer4State = buttonCompYellow.StateNum;
 		PlayerStats.GameSetupLevelIndex = LevelViewer.GetComponent<GameSetupLevelViewer>().GetCurrentLevelIndex();
-		PlayerStats.GameSetupAIDifficulty = (int)GameManager.aiDifficulty;
+		PlayerStats.GameSetupAIDifficulty = computerDifficultyComp.StateNum + 1;
 		
 		PlayerStats.Save();
 	}

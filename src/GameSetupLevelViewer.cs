@@ -82,7 +82,7 @@ public class GameSetupLevelViewer : MonoBehaviour
 			{
 				openLevels.Add (currentLevel);
 			}
-			else if (achievementManager.IsUnlockAchieved((AchievementManager.Unlock)((int)AchievementManager.Unlock.Level1Unlocked + currentLevel.gameLevelIndex - 1)))
+			else if (achievementManager.IsUnlockAchieved((AchievementManager.Unlock)((int)AchievementManager.Unlock.Level2 + currentLevel.gameLevelIndex - 1)))
 			{
 				openLevels.Add (currentLevel);
 			}
@@ -230,14 +230,14 @@ public class GameSetupLevelViewer : MonoBehaviour
 			targetLevel = allLevels[nextIndex];
 		}
 
-		// Level 0 has no unlock achievement; Level1Unlocked - 1 would not be a valid mapping.
+		// Level 0 has no unlock achievement; Level2 - 1 would not be a valid mapping.
 		if (targetLevel.gameLevelIndex <= 0)
 		{
 			Debug.Log("We have a bad level selected for locked: " + targetLevel.resourceName);
 			return;
 		}
 		
-		AchievementManager.Unlock achievementUnlock = (AchievementManager.Unlock)((int)AchievementManager.Unlock.Level1Unlocked + (targetLevel.gameLevelIndex - 1));
+		AchievementManager.Unlock achievementUnlock = (AchievementManager.Unlock)((int)AchievementManager.Unlock.Level2 + (targetLevel.gameLevelIndex - 1));
 		AchievementManager.Achievement achievement = AchievementManager.Instance.GetAchievementForUnlock(achievementUnlock);
 		
 		ImageAchievement.PlayAnim( (int)achievement.id);
@@ -284,7 +284,7 @@ public class GameSetupLevelViewer : MonoBehaviour
 			{
 				openLevels.Add (newLevel);
 			}
-			else if (AchievementManager.Instance.IsUnlockAchieved((AchievementManager.Unlock)((int)AchievementManager.Unlock.Level1Unlocked + index - 1)))
+			else if (AchievementManager.Instance.IsUnlockAchieved((AchievementManager.Unlock)((int)AchievementManager.Unlock.Level2 + index - 1)))
 			{
 				openLevels.Add (newLevel);
 			}

@@ -444,7 +444,7 @@ public class InGameGUI : MonoBehaviour {
 
         //Play our player to player advance sound only if the upcomping player
         //is the sameone as the person holding the iPhone
-        if(GameManager.players[GameManager.playerTurn].controller == Player.PlayerController.Local)
+        if(GameManager.players[GameManager.playerTurn].controller == Player.ControllerType.human)
         {
             AudioManager.Instance.PlayAudioOneShot(SoundNextPlayer);
         }

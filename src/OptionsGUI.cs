@@ -185,6 +185,15 @@ public class OptionsGUI : MonoBehaviour
 	
 	private void InputDelegateShowScores(ref POINTER_INFO ptr)
 	{
+		// Grows on press; any kind of release or tap shrinks it back.
+		if (ptr.evt == POINTER_INFO.INPUT_EVENT.PRESS)
+		{
+			AnimationGrow();
+		}
+		else if (ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE || ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE_OFF || ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE_OUTSIDE || ptr.evt == POINTER_INFO.INPUT_EVENT.TAP)
+		{
+			AnimationNormal();
+		}
 	}
 
 	/// <summary>
