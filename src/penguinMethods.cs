@@ -114,11 +114,16 @@ public class penguinMethods : MonoBehaviour
 	private int movementSoundLoopID = -1;
 	
 	
+	// A penguin placed with no move is set Dying before its Start runs, so the mesh is set here.
+	void Awake()
+	{
+		activeMesh = PenguinMeshForward;
+	}
+	
 	// Use this for initialization
 	void Start()
 	{
 		// Setup meshes
-		activeMesh = PenguinMeshForward;
 		SetupBlinks();
 		
 		PenguinMeshBack.SetActiveRecursively(false);
@@ -326,7 +331,8 @@ public class penguinMethods : MonoBehaviour
 			if (tile.hasPenguin)
 			{
 				penguinMethods penguin = HelperMethods.getPenguinForTile(tile);
-				if (ownedBy != penguin.ownedBy) {
+				// A penguin queued to die is not returned while its tile still holds it.
+				if (penguin != null && ownedBy != penguin.ownedBy) {
 					angry = true;
 					if (penguin.currentState == PenguinStates.Idle) {
 						penguin.angry = true;
