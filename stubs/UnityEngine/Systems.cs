@@ -29,21 +29,11 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 	}
 
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Pause = 19, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-		Home = 278, End = 279,
-		Menu = 319,
-		Mouse0 = 323, Mouse1, Mouse2,
-	}
+	public enum KeyCode { Escape = 27, Menu = 319 }
 
-	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
+	public enum DeviceOrientation { Unknown, LandscapeLeft, LandscapeRight }
 
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
+	public enum ScreenOrientation { LandscapeLeft, LandscapeRight }
 
 	/// <summary>Input of this frame: what the host queued with Engine.ClickAt / Engine.PressKey.</summary>
 	public static class Input
@@ -110,7 +100,6 @@ namespace UnityEngine
 	{
 		/// <summary>Loads the scene at the end of the frame.</summary>
 		public static void LoadLevel(string name) { Engine.QueueLoad(name); }
-		public static string loadedLevelName { get { return Engine.SceneName; } }
 		public static void Quit() { Engine.QuitRequested = true; }
 	}
 
@@ -139,15 +128,10 @@ namespace UnityEngine
 						foreach (string line in File.ReadAllLines(FileName))
 						{
 							string[] p = line.Split('\t');
-							if (p.Length != 3)
-								continue;
-							string key = Unescape(p[1]);
 							if (p[0] == "i")
-								values[key] = int.Parse(p[2], CultureInfo.InvariantCulture);
-							else if (p[0] == "f")
-								values[key] = float.Parse(p[2], CultureInfo.InvariantCulture);
+								values[p[1]] = int.Parse(p[2], CultureInfo.InvariantCulture);
 							else
-								values[key] = Unescape(p[2]);
+								values[p[1]] = float.Parse(p[2], CultureInfo.InvariantCulture);
 						}
 				}
 				return values;
@@ -157,67 +141,36 @@ namespace UnityEngine
 		/// <summary>Read again from the file on next use, as a new launch would.</summary>
 		internal static void Reload() { values = null; }
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue)
 		{
 			object v;
 			return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
 		}
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue)
 		{
 			object v;
 			return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
 		}
-		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string defaultValue)
-		{
-			object v;
-			return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
-		}
 
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
-		public static void SetString(string key, string value) { Set(key, value); }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
+		public static void DeleteAll() { Values.Clear(); Write(); }
 
 		static void Set(string key, object value)
 		{
 			Values[key] = value;
-			Save();
+			Write();
 		}
 
-		public static void Save()
+		static void Write()
 		{
 			StringBuilder sb = new StringBuilder();
 			foreach (KeyValuePair<string, object> p in Values)
 			{
-				string type = p.Value is int ? "i" : p.Value is float ? "f" : "s";
-				string text = p.Value is float ? ((float)p.Value).ToString("R", CultureInfo.InvariantCulture)
-					: p.Value is int ? ((int)p.Value).ToString(CultureInfo.InvariantCulture) : Escape((string)p.Value);
-				sb.Append(type).Append('\t').Append(Escape(p.Key)).Append('\t').Append(text).Append('\n');
+				string text = p.Value is float ? ((float)p.Value).ToString("R", CultureInfo.InvariantCulture) : ((int)p.Value).ToString(CultureInfo.InvariantCulture);
+				sb.Append(p.Value is int ? "i" : "f").Append('\t').Append(p.Key).Append('\t').Append(text).Append('\n');
 			}
 			File.WriteAllText(FileName, sb.ToString());
-		}
-
-		static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
-
-		static string Unescape(string s)
-		{
-			StringBuilder sb = new StringBuilder();
-			for (int i = 0; i < s.Length; i++)
-			{
-				if (s[i] == '\\' && i + 1 < s.Length)
-				{
-					char c = s[++i];
-					sb.Append(c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c);
-				}
-				else
-					sb.Append(s[i]);
-			}
-			return sb.ToString();
 		}
 	}
 
