@@ -117,7 +117,7 @@ namespace Host
         /// <summary>An active scene object by name or by the end of its '/' path; one a camera sees first.</summary>
         private static GameObject FindObject(string name, TextWriter output)
         {
-            List<GameObject> found = Engine.SceneObjects.Where(o => o.active && (o.name == name || PathOf(o).EndsWith("/" + name))).ToList();
+            List<GameObject> found = Engine.SceneObjects.Where(o => o.active && ("/" + PathOf(o)).EndsWith("/" + name)).ToList();
             if (found.Count == 0)
             {
                 output.WriteLine("no such object: " + name);
