@@ -149,17 +149,10 @@ namespace Host
             return go;
         }
 
-        private static Material Mat(string name)
-        {
-            Material material = new Material();
-            material.name = name;
-            return material;
-        }
-
         private static GameObject Surface(string name, GameObject parent, string material)
         {
             GameObject go = Kit.Obj(name, parent, Vector3.zero);
-            go.AddComponent<MeshRenderer>().sharedMaterial = Mat(material);
+            go.AddComponent<MeshRenderer>().sharedMaterial = Kit.Mat(material);
             return go;
         }
 
@@ -234,7 +227,7 @@ namespace Host
                 TextureController texture = lid.AddComponent<TextureController>();
                 texture.surface = lid;
                 texture.regular = lid.renderer.sharedMaterial;
-                texture.blink = Mat("PenguinEyeBlink");
+                texture.blink = Kit.Mat("PenguinEyeBlink");
             }
             return mesh;
         }

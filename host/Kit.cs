@@ -8,6 +8,9 @@ namespace Host
     /// </summary>
     public static class Kit
     {
+        /// <summary>The achievement icons, one animation a value of AchievementManager.ID.</summary>
+        public static readonly string[] AchievementIcons = System.Enum.GetNames(typeof(AchievementManager.ID));
+
         /// <summary>An empty object under parent (or at the root), at a local position.</summary>
         public static GameObject Obj(string name, GameObject parent, Vector3 localPosition)
         {
@@ -78,9 +81,16 @@ namespace Host
         public static MeshRenderer Quad(string name, GameObject parent, Vector3 localPosition)
         {
             MeshRenderer renderer = Obj(name, parent, localPosition).AddComponent<MeshRenderer>();
-            renderer.sharedMaterial = new Material();
-            renderer.sharedMaterial.name = name;
+            renderer.sharedMaterial = Mat(name);
             return renderer;
+        }
+
+        /// <summary>A blank material of that name.</summary>
+        public static Material Mat(string name)
+        {
+            Material material = new Material();
+            material.name = name;
+            return material;
         }
 
         /// <summary>A drawn object whose texture is loaded through the ResourceLoader when it wakes.</summary>

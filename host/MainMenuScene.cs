@@ -8,9 +8,6 @@ namespace Host
     /// </summary>
     public static class MainMenuScene
     {
-        /// <summary>The achievement icons, one animation a value of AchievementManager.ID.</summary>
-        private static readonly string[] Icons = System.Enum.GetNames(typeof(AchievementManager.ID));
-
         public static void Register()
         {
             Engine.RegisterScene("MainMenu", Build);
@@ -116,7 +113,7 @@ namespace Host
             // Shown over the setup (at -7.6, -4.7 from the viewer) when a locked level is tapped.
             GameObject dialog = Kit.Obj("LevelLockedDialogObject", viewerObject, new Vector3(-7.6f, -4.7f, -6f));
             viewer.LevelLockedDialogObject = dialog;
-            viewer.ImageAchievement = Kit.Sprite("ImageAchievement", dialog, new Vector3(-2f, 0.5f, -1f), Icons);
+            viewer.ImageAchievement = Kit.Sprite("ImageAchievement", dialog, new Vector3(-2f, 0.5f, -1f), Kit.AchievementIcons);
             viewer.TextAchievementName = Kit.Text("TextAchievementName", dialog, new Vector3(0f, 1f, -1f), "");
             viewer.TextAchievementDescription = Kit.Text("TextAchievementDescription", dialog, new Vector3(0f, 0f, -1f), "");
             Kit.Button("DialogOKButtonPressed", dialog, new Vector3(0f, -1.5f, -1f), viewer, "DialogOKButtonPressed");
@@ -169,7 +166,7 @@ namespace Host
             AchievementListItem parts = row.AddComponent<AchievementListItem>();
             parts.Title = Kit.Text("Title", row, new Vector3(0f, 0.3f, 0f), "");
             parts.Description = Kit.Text("Description", row, new Vector3(0f, -0.3f, 0f), "");
-            parts.Icon = Kit.Sprite("Icon", row, new Vector3(-3f, 0f, 0f), Icons);
+            parts.Icon = Kit.Sprite("Icon", row, new Vector3(-3f, 0f, 0f), Kit.AchievementIcons);
             parts.BG = Kit.Sprite("BG", row, new Vector3(0f, 0f, 0.1f), "locked", "unlocked");
             gui.AchievementListItem = row;
             return gui;

@@ -51,11 +51,7 @@ namespace Host
             scores.AchievementDialogObj = Kit.Obj("AchievementDialogObj", null, new Vector3(0f, -5f, -1f));
             scores.AchievementDialogObj.AddComponent<PackedSprite>();
             scores.AchievementTitle = Kit.Text("AchievementTitle", scores.AchievementDialogObj, new Vector3(0f, 0.5f, -0.1f), "");
-            scores.AchievementIcon = Kit.Obj("AchievementIcon", scores.AchievementDialogObj, new Vector3(-4f, 0f, -0.1f)).AddComponent<PackedSprite>();
-            foreach (string id in System.Enum.GetNames(typeof(AchievementManager.ID)))
-            {
-                scores.AchievementIcon.AddAnimation(id, 0.5f);
-            }
+            scores.AchievementIcon = Kit.Sprite("AchievementIcon", scores.AchievementDialogObj, new Vector3(-4f, 0f, -0.1f), Kit.AchievementIcons);
             scores.AchievementDialogObj.SetActiveRecursively(false);
 
             Kit.Button("ButtonClickedMenu", root, new Vector3(-5f, -8f, 0f), scores, "ButtonClickedMenu").Text = "Main Menu";

@@ -37,7 +37,10 @@ public abstract class EZAnimation
 
 	public abstract UnityEngine.Object GetSubject();
 
-	protected abstract bool SubjectAlive();
+	private bool SubjectAlive()
+	{
+		return GetSubject() != null;
+	}
 
 	/// <summary>Fixes the start and end values, when the animation starts.</summary>
 	protected abstract void Begin();
@@ -293,11 +296,6 @@ public abstract class AnimateVector : EZAnimation
 		return subject;
 	}
 
-	protected override bool SubjectAlive()
-	{
-		return subject != null;
-	}
-
 	protected override void Begin()
 	{
 		if (!hasStart)
@@ -407,11 +405,6 @@ public class FadeSprite : EZAnimation
 	public override UnityEngine.Object GetSubject()
 	{
 		return subject;
-	}
-
-	protected override bool SubjectAlive()
-	{
-		return subject != null;
 	}
 
 	protected override void Begin()
