@@ -1078,7 +1078,7 @@ public class GameManager : MonoBehaviour {
             {
                 GameObject penguin = null;
                 GameObject pick = null;
-                AIMethods.GetMoveForPlayer(AIMethods.Difficulty.EASY, playerTurn, ref penguin, ref pick);
+                AIMethods.GetMoveForPlayer(aiDifficulty, playerTurn, ref penguin, ref pick);
 
                 if (penguin != null && pick != null)
                 {
@@ -1294,6 +1294,9 @@ public class GameManager : MonoBehaviour {
                         Quaternion rot = toChange.transform.rotation;
 
                         Destroy(toChange);
+                        // The destroy waits for the end of the frame, so the walk must not come
+                        // back to this tile.
+                        tileObjsAvaliable[changeRandomTileIndex] = null;
 
                         GameObject newChange = (GameObject)Instantiate(tile1Fish, pos, rot);
                         tileMethods newChangeStMethods = newChange.GetComponent<tileMethods>();
@@ -1477,6 +1480,7 @@ public class GameManager : MonoBehaviour {
                 penguinMethods deadPenguin = penguins[randomPenguin].GetComponent<penguinMethods>();
 
                 deadPenguin.RemovePenguin();
+                GameManager.penguins.Remove(deadPenguin);
                 deadPenguin.GetCurrentTile().GetComponent<tileMethods>().HideTileWithPenguin();
             }
 

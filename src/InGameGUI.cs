@@ -185,9 +185,10 @@ public class InGameGUI : MonoBehaviour {
         string bodyText = string.Empty;
         string animName = string.Empty;
 
-        // A running show or hide on the panel is stopped first. This keeps a stale hide from
-        // completing and deactivating the panel that is about to be shown again.
-        if (animationAlertPanel != null && animationAlertPanel.running && animationAlertPanel.GetSubject() == AlertPanel) {
+        // A running hide on the panel is stopped first. This keeps a stale hide from completing
+        // and deactivating the panel that is about to be shown again. A running show is left to
+        // finish.
+        if (curAlertState == AlertState.Hiding && animationAlertPanel != null && animationAlertPanel.running && animationAlertPanel.GetSubject() == AlertPanel) {
             animationAlertPanel.Stop();
         }
         // The panel must be active before PlayAnim and the text changes can take effect on it.
@@ -349,10 +350,9 @@ public class InGameGUI : MonoBehaviour {
 
             if (curPlayerGUI == null) {
                 curPlayerIndex++;
+                index++;
                 Debug.Log("Unable to locate player color for player in players array index: " + curPlayerIndex);
-                // An unknown colour advances the player index but not the slot index. Because the
-                // loop only ends when the slot index reaches the length, such a player is visited
-                // again on every wrap.
+                // A player of an unknown colour gets no GUI, and its slot is left empty.
                 continue;
             }
 

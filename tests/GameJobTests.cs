@@ -107,6 +107,15 @@ public class GameJobTests : GameTest
 	}
 
 	[Fact]
+	public void Job08_TheSetupAlertShownAgainWhileItGrowsStillDismissesItself()
+	{
+		StartGame(0, Human, Computer);
+		InGameGUI.Instance.DisplaySetupAlert();
+		Assert.True(WaitFor(() => GameManager.CurrentState == GameManager.GameStates.PenguinSetup, 8));
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void Job09_FourComputerPlayersAtHardPlayAGameAlone()
 	{
 		OpenGameSetup();
@@ -138,6 +147,9 @@ public class GameJobTests : GameTest
 		Assert.Equal(penguins, PenguinsOf(0));
 		Assert.True(WaitFor(() => PenguinsOf(0) == penguins - 1, 4));
 		Assert.False(HumansTurn());
+		// The lost penguin leaves the game's count of penguins at once.
+		Assert.Equal(GameObject.FindGameObjectsWithTag("penguin").Count(p => p.GetComponent<penguinMethods>().CurrentState != penguinMethods.PenguinStates.Dying),
+			GameManager.GetNumberOfPenguinsLeft());
 		AssertNoErrors();
 	}
 
