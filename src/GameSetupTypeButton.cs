@@ -87,9 +87,8 @@ public class GameSetupTypeButton : MonoBehaviour
 			currentAnimation.End();
 		}
 		
-		// By with 1,1,1 leaves the scale where it is, so this mostly stops a running grow in
-		// place.
-		currentAnimation = AnimateScale.Do( ObjectParent, EZAnimation.ANIM_MODE.By, new Vector3(1, 1, 1), EZAnimation.cubicOut, 0.2f, 0f);
+		// Back to the normal size of 1, whatever the grow reached.
+		currentAnimation = AnimateScale.Do( ObjectParent, EZAnimation.ANIM_MODE.To, new Vector3(1, 1, 1), EZAnimation.cubicOut, 0.2f, 0f);
 	}
 	
 	// Respond to touch

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -101,6 +102,21 @@ public class MenuJobTests : GameTest
 		Assert.Equal(0, GameManager.useLevel);
 		Run("wait 1");
 		Assert.Equal(60, GameObject.FindGameObjectsWithTag("tile").Length);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void Job04_ASeatPressedAndLeftWithoutATapGoesBackToItsSize()
+	{
+		OpenGameSetup();
+		GameSetupTypeButton seat = Obj("ButtonRed").transform.parent.GetComponent<GameSetupTypeButton>();
+		MethodInfo input = typeof(GameSetupTypeButton).GetMethod("InputDelegatePlayerType", BindingFlags.Instance | BindingFlags.NonPublic);
+		foreach (POINTER_INFO.INPUT_EVENT evt in new[] { POINTER_INFO.INPUT_EVENT.PRESS, POINTER_INFO.INPUT_EVENT.RELEASE_OFF })
+		{
+			input.Invoke(seat, new object[] { new POINTER_INFO { evt = evt } });
+			Run("wait 0.5");
+		}
+		Assert.Equal(1f, seat.ObjectParent.transform.localScale.x, 3);
 		AssertNoErrors();
 	}
 
