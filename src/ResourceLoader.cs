@@ -123,12 +123,13 @@ public class ResourceLoader : MonoBehaviour{
 		string resourceToRemove = string.Empty;
 		foreach (string resourceName in allKeys){
 			List<Material> materialList = listMaterials[resourceName]; 
+			bool wasBound = false;
 			if (materialList != null && materialList.Count > 0) {
-				materialList.Remove(toRemove);
+				wasBound = materialList.Remove(toRemove);
 			}
 			
-			// Only the first emptied resource is dropped; the loop stops there.
-			if (materialList == null || materialList.Count <= 0) {
+			// Only the resource this material was bound to is dropped, once its list is empty.
+			if (wasBound && materialList.Count <= 0) {
 				//We can assume this material list is either empty or doesn't exist,
 				//time to dump it's texture.
 				if (toRemove.mainTexture != null) {
