@@ -392,9 +392,9 @@ public class HelperMethods : MonoBehaviour
 		List<tileMethods> nieghbors = TileNeighbors(tileRemoved);
 		foreach(tileMethods tile in nieghbors)
 		{
-			// Regions already shown to reach a penguin are skipped, so each region is walked at
-			// most once.
-			if(verifiedOK.Contains(tile))
+			// Regions already shown to reach a penguin, or already found orphaned, are skipped, so
+			// each region is walked at most once.
+			if(verifiedOK.Contains(tile) || orphanedTiles.Contains(tile))
 				continue;
 
 			// The work lists are per region; clearing them stops tiles from a previous region

@@ -675,9 +675,7 @@ public class PlayerStats
         sfxVolume = PlayerPrefs.GetFloat(kPlayerPrefsSFx, 1.0f);
         showPlayerScores = PlayerPrefs.GetInt(kPlayerPrefsShowScores, 1);
 
-        // The default here is the current in-memory value rather than a constant. It is 0 on the
-        // first load, but after DeleteAll the value held before the wipe is kept.
-        soloGame50Points = PlayerPrefs.GetInt(kPlayerPrefsSoloGame, soloGame50Points);
+        soloGame50Points = PlayerPrefs.GetInt(kPlayerPrefsSoloGame, 0);
         tutorialPlayed = PlayerPrefs.GetInt(kPlayerPrefsTutorialPlayed, 0);
         watchedAIGame = PlayerPrefs.GetInt(kPlayerPrefsWatchedAI, 0);
         winWithout3Fish = PlayerPrefs.GetInt(kPlayerPrefsWinWithout3Fish, 0);

@@ -50,11 +50,11 @@ public class TileSprite : MonoBehaviour {
 			sinkFade.End();
 		}
 
-		if (sinkShake != null && sinkShake.running && sinkShake.GetSubject() == spriteObject) {
+		if (sinkShake != null && sinkShake.running && sinkShake.GetSubject() == gameObject) {
 			sinkShake.End();
 		}		
 
-		if (sinkDown != null && sinkDown.running && sinkDown.GetSubject() == spriteObject) {
+		if (sinkDown != null && sinkDown.running && sinkDown.GetSubject() == gameObject) {
 			sinkDown.End();
 		}
 	}

@@ -73,6 +73,7 @@ public class TilesManager : MonoBehaviour {
 	/// Duplicates are skipped so a tile is never hidden twice.
 	/// </summary>
 	public void AddOrphanTiles(List<tileMethods> toAdd) {
+		bool wasEmpty = tileDeathQueue.Count == 0;
 		foreach (tileMethods tile in toAdd) {
 			if (tileDeathQueue.Contains(tile)) {
 				continue;
@@ -83,7 +84,7 @@ public class TilesManager : MonoBehaviour {
 		
 		// The delay timer is restarted only when the queue was empty before, so adding tiles does
 		// not push back a pending death.
-		if (tileDeathQueue.Count == toAdd.Count) {
+		if (wasEmpty) {
 			FindNextTileDeathTime();
 		}
 	}

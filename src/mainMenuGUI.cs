@@ -128,6 +128,7 @@ public class mainMenuGUI : MonoBehaviour
 		// Update watches this flag and starts the slide-in animation only after the frame rate has
 		// settled.
 		willNeedToTransition = true;
+		numFramesOk = 0;
 	    
 		// position things off screen.
 		ButtonPlayNow.transform.localPosition = new Vector3(-50.0f, -0.5f, -3.0f);

@@ -132,8 +132,9 @@ public class penguinMethods : MonoBehaviour
 		// Play Sound
 		AudioManager.Instance.PlayAudioOneShot(SoundPlaced);
 		
-		// Start Animation ... force the idle animation initially.
-		CurrentState = PenguinStates.Idle;
+		// Start Animation ... force the idle animation initially: the state already holds Idle, so
+		// the setter would ignore it.
+		ChangeStateTo(PenguinStates.Idle);
 	}
 	
 	// Update is called once per frame

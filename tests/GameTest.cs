@@ -23,8 +23,6 @@ public abstract class GameTest
 	{
 		Engine.Reset();
 		PlayerPrefs.DeleteAll();
-		// Load keeps the in-memory solo flag when its key is absent.
-		PlayerStats.SoloGame50Points = 0;
 		PlayerStats.DeleteAll();
 		// As at launch: the first scene's Start loads the settings.
 		typeof(PlayerStats).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
