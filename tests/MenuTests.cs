@@ -3,8 +3,8 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 to 7 of DESIGN.md: the menus, through the MainMenu and HelpMenu scenes and the start's commands.</summary>
-public class MenuJobTests : GameTest
+/// <summary>The menus, through the MainMenu and HelpMenu scenes and the start's commands.</summary>
+public class MenuTests : GameTest
 {
 	static GameObject Obj(string name)
 	{
@@ -12,7 +12,7 @@ public class MenuJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job01_StartOpensMainMenuWithSettingsLoadedAndButtonsSlidingIn()
+	public void StartOpensMainMenuWithSettingsLoadedAndButtonsSlidingIn()
 	{
 		PlayerStats.MusicVolume = 0.25f;
 		PlayerStats.Save();
@@ -35,7 +35,7 @@ public class MenuJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job02_FirstPlayShowsTutorialPromptAndSkipGoesToGameSetup()
+	public void FirstPlayShowsTutorialPromptAndSkipGoesToGameSetup()
 	{
 		Engine.LoadScene("MainMenu");
 		string prompt = Run("wait 2", "tap ButtonPlayNow", "show");
@@ -50,7 +50,7 @@ public class MenuJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job02_TutorialPromptAcceptOpensHelpPages()
+	public void TutorialPromptAcceptOpensHelpPages()
 	{
 		Engine.LoadScene("MainMenu");
 		Run("wait 2", "tap ButtonPlayNow", "tap TutorialDialogAccepted");
@@ -60,7 +60,7 @@ public class MenuJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job03_HelpPagesTurnAndBackMarksTutorialSeen()
+	public void HelpPagesTurnAndBackMarksTutorialSeen()
 	{
 		Engine.LoadScene("MainMenu");
 		Run("wait 2", "tap ButtonHelp");
@@ -83,7 +83,7 @@ public class MenuJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job04_SeatsEnablePlayOnlyForAValidSetAndPlayStartsTheGame()
+	public void SeatsEnablePlayOnlyForAValidSetAndPlayStartsTheGame()
 	{
 		OpenGameSetup();
 		Assert.Contains("ButtonPlay button disabled", Run("tap ButtonRed", "show"));
@@ -106,7 +106,7 @@ public class MenuJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job04_ASeatPressedAndLeftWithoutATapGoesBackToItsSize()
+	public void ASeatPressedAndLeftWithoutATapGoesBackToItsSize()
 	{
 		OpenGameSetup();
 		GameSetupTypeButton seat = Obj("ButtonRed").transform.parent.GetComponent<GameSetupTypeButton>();
@@ -121,7 +121,7 @@ public class MenuJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job04_LevelCarouselShowsLockedLevelsWithTheAchievementThatOpensThem()
+	public void LevelCarouselShowsLockedLevelsWithTheAchievementThatOpensThem()
 	{
 		OpenGameSetup();
 		string next = Run("tap ButtonTappedNextLevel", "wait 1", "show");
@@ -142,7 +142,7 @@ public class MenuJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job04_BackToMenuKeepsTheChoices()
+	public void BackToMenuKeepsTheChoices()
 	{
 		PlayerStats.WatchedAIGame = 1; // opens level 8
 		PlayerStats.Save();
@@ -160,7 +160,7 @@ public class MenuJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job05_OptionsAreShownChangedAndSavedThenCreditsAndBack()
+	public void OptionsAreShownChangedAndSavedThenCreditsAndBack()
 	{
 		Engine.LoadScene("MainMenu");
 		string shown = Run("wait 2", "tap ButtonOptions", "show");
@@ -190,7 +190,7 @@ public class MenuJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job06_AchievementsListShowsEveryAchievementLockedOrUnlocked()
+	public void AchievementsListShowsEveryAchievementLockedOrUnlocked()
 	{
 		PlayerStats.WatchedAIGame = 1;
 		PlayerStats.Save();
@@ -206,7 +206,7 @@ public class MenuJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job07_QuitEndsTheProgram()
+	public void QuitEndsTheProgram()
 	{
 		Engine.LoadScene("MainMenu");
 		Run("wait 2", "tap ButtonQuit");

@@ -5,8 +5,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 8 to 15 of DESIGN.md: games, the pause menu, the scores screen and what is kept.</summary>
-public class GameJobTests : GameTest
+/// <summary>Games, the pause menu, the scores screen and what is kept.</summary>
+public class GamePlayTests : GameTest
 {
 	static bool HumansTurn()
 	{
@@ -60,7 +60,7 @@ public class GameJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job08_AGameFromSetupThroughPlacementAndMovesToTheScores()
+	public void AGameFromSetupThroughPlacementAndMovesToTheScores()
 	{
 		OpenGameSetup();
 		Assert.Contains("AlertTitle \"Place Your Penguins\"", StartHumanAgainstComputer());
@@ -107,7 +107,7 @@ public class GameJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job08_TheSetupAlertShownAgainWhileItGrowsStillDismissesItself()
+	public void TheSetupAlertShownAgainWhileItGrowsStillDismissesItself()
 	{
 		StartGame(0, Human, Computer);
 		InGameGUI.Instance.DisplaySetupAlert();
@@ -116,7 +116,7 @@ public class GameJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job09_FourComputerPlayersAtHardPlayAGameAlone()
+	public void FourComputerPlayersAtHardPlayAGameAlone()
 	{
 		OpenGameSetup();
 		Run("tap ButtonRed", "tap ButtonRed", "tap ComputerDifficulty", "tap ComputerDifficulty", "tap ButtonPlay");
@@ -132,7 +132,7 @@ public class GameJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job10_TurnLimitCountsDownAndCostsAnIdlePlayerAPenguin()
+	public void TurnLimitCountsDownAndCostsAnIdlePlayerAPenguin()
 	{
 		Engine.LoadScene("MainMenu");
 		Run("wait 2", "tap ButtonOptions", "slide SliderPlayerTurnDuration 0.05", "tap MenuButton", "tap ButtonPlayNow", "tap TutorialDialogSkipped");
@@ -154,7 +154,7 @@ public class GameJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job11_PauseMenuResumesOpensOptionsAndLeavesForTheMainMenuOnConfirm()
+	public void PauseMenuResumesOpensOptionsAndLeavesForTheMainMenuOnConfirm()
 	{
 		StartGame(0, Human, Computer);
 		Run("wait 7");
@@ -182,7 +182,7 @@ public class GameJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job11_EndGameFromThePauseMenuShowsScoresCountingUpAndPlayAgainRuns()
+	public void EndGameFromThePauseMenuShowsScoresCountingUpAndPlayAgainRuns()
 	{
 		StartGame(0, Human, Computer);
 		GameManager.players[0].score = 12;
@@ -198,7 +198,7 @@ public class GameJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job12_ScoresCountUpRevealTheWinnerAndNewAchievementsInTurnThenMainMenu()
+	public void ScoresCountUpRevealTheWinnerAndNewAchievementsInTurnThenMainMenu()
 	{
 		GameManager.players = new[] { new Player { color = Player.PlayerColor.Red, controller = Human, score = 30 },
 			new Player { ID = 1, color = Player.PlayerColor.Green, controller = Computer, score = 20 } };
@@ -225,7 +225,7 @@ public class GameJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job12_ScoresShowADrawForATopTieAndPlayAgainStartsANewGame()
+	public void ScoresShowADrawForATopTieAndPlayAgainStartsANewGame()
 	{
 		StartGame(0, Human, Computer, Computer);
 		GameManager.players[0].score = 25;
@@ -245,7 +245,7 @@ public class GameJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job13_AWinAgainstThreeComputersRecordsStatsAchievementsAndOpensLevels()
+	public void AWinAgainstThreeComputersRecordsStatsAchievementsAndOpensLevels()
 	{
 		StartGame(0, Human, Computer, Computer, Computer);
 		GameManager.aiDifficulty = AIMethods.Difficulty.NORMAL;
@@ -302,7 +302,7 @@ public class GameJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job14_SettingsAndStatisticsAreKeptBetweenLaunches()
+	public void SettingsAndStatisticsAreKeptBetweenLaunches()
 	{
 		string folder = Path.Combine(Path.GetTempPath(), "penguins-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(folder);
@@ -325,7 +325,7 @@ public class GameJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job15_GameSceneAloneBuildsTheComputerTestGame()
+	public void GameSceneAloneBuildsTheComputerTestGame()
 	{
 		Engine.LoadScene("Game");
 		string shown = Run("wait 2", "show");
@@ -341,7 +341,7 @@ public class GameJobTests : GameTest
 	}
 
 	[Fact]
-	public void Job15_ScoresSceneAloneShowsTestScores()
+	public void ScoresSceneAloneShowsTestScores()
 	{
 		Engine.LoadScene("Scores");
 		string shown = Run("wait 3", "show");
