@@ -14,8 +14,9 @@ public class AIMethods : MonoBehaviour {
 	public const float kMaxAIComputeTime = 1/15f;
 
 	/// <summary>
-	/// Fractions of the highest sorted index that bound the random pick in MoveNormal. With 21
-	/// legal tiles (index 20), Easy picks from 10 to 15, Normal from 18 to 20 and Hard always 20.
+	/// Fractions of the highest sorted index that bound the random pick in GetStartingTile and
+	/// MoveNormal. With 21 legal tiles (index 20), Easy picks from 10 to 15, Normal from 18 to 20 and
+	/// Hard always 20.
 	/// </summary>
 	private const float kAISetupRangeEasyStart = 0.5f;
 	private const float kAISetupRangeEasyEnd = 0.75f;
@@ -60,15 +61,15 @@ public class AIMethods : MonoBehaviour {
 		var tiles = GameObject.FindGameObjectsWithTag("tile");
     	// If no free one-fish tile remains, this list stays empty and indexing it below throws.
     	var oneFishTiles = new List<tileMethods>();
-    	tileMethods single = null;
+    	tileMethods tile = null;
 
         foreach (var t in tiles) {
 
 			// No penguins on the tile and we have a one fish tile.
-            single = t.GetComponent<tileMethods>();
+            tile = t.GetComponent<tileMethods>();
             // Only unoccupied one-fish tiles are starting candidates.
-            if (single.numberOfFish == 1 && !HelperMethods.TileHasPenguin(single.row, single.col)) {
-                oneFishTiles.Add(single);
+            if (tile.numberOfFish == 1 && !HelperMethods.TileHasPenguin(tile.row, tile.col)) {
+                oneFishTiles.Add(tile);
             }
         }
 
@@ -86,15 +87,15 @@ public class AIMethods : MonoBehaviour {
 		switch (GameManager.aiDifficulty) {
 			case Difficulty.EASY:
 				// Middle of the ranked tiles.
-				chosenIndex = (int)Random.Range(0.5f * index, 0.75f * index);
+				chosenIndex = (int)Random.Range(kAISetupRangeEasyStart * index, kAISetupRangeEasyEnd * index);
 				break;
 			case Difficulty.NORMAL:
 				// Top tenth of tiles.
-				chosenIndex = (int)Random.Range(0.9f * index, 1.0f * index);
+				chosenIndex = (int)Random.Range(kAISetupRangeNormalStart * index, kAISetupRangeNormalEnd * index);
 				break;
 			case Difficulty.HARD:
 				// Very best tile.
-				chosenIndex = (int)Random.Range(1.0f * index, 1.0f * index);
+				chosenIndex = (int)Random.Range(kAISetupRangeHardStart * index, kAISetupRangeHardEnd * index);
 				break;
 		}
 
