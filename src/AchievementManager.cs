@@ -113,45 +113,45 @@ public class AchievementManager {
 		set {}
     }
 	
-	private bool PlayerHasAchievedAchievement(Achievement isUnlocked) {
-		switch (isUnlocked.requirementType) {
+	private bool PlayerHasAchievedAchievement(Achievement achievement) {
+		switch (achievement.requirementType) {
 			case RequirementType.NumPlayNowWins:
-				return PlayerStats.NumberOfPlayNowWins >= isUnlocked.requirementLevel;
+				return PlayerStats.NumberOfPlayNowWins >= achievement.requirementLevel;
 				
 			case RequirementType.BeatAILevelEasy:
-				return PlayerStats.DifficultyEasyBeaten >= isUnlocked.requirementLevel;
+				return PlayerStats.DifficultyEasyBeaten >= achievement.requirementLevel;
 			
 			case RequirementType.BeatAILevelNormal:
-				return PlayerStats.DifficultyNormalBeaten >= isUnlocked.requirementLevel;
+				return PlayerStats.DifficultyNormalBeaten >= achievement.requirementLevel;
 			
 			case RequirementType.BeatAILevelHard:
-				return PlayerStats.DifficultyHardBeaten >= isUnlocked.requirementLevel;
+				return PlayerStats.DifficultyHardBeaten >= achievement.requirementLevel;
 			
 			case RequirementType.WinWithout3Fish:
-				return PlayerStats.WinWithout3Fish >= isUnlocked.requirementLevel;
+				return PlayerStats.WinWithout3Fish >= achievement.requirementLevel;
 			
 			case RequirementType.NumPenguinsDiedOnTurn:
-				return PlayerStats.NumberOfPenguinsDiedPerTurn >= isUnlocked.requirementLevel;
+				return PlayerStats.NumberOfPenguinsDiedPerTurn >= achievement.requirementLevel;
 			
 			case RequirementType.WatchedAIGame:
-				return PlayerStats.WatchedAIGame >= isUnlocked.requirementLevel;
+				return PlayerStats.WatchedAIGame >= achievement.requirementLevel;
 			
 			case RequirementType.PlaySolo50Points:
-				return PlayerStats.SoloGame50Points >= isUnlocked.requirementLevel;
+				return PlayerStats.SoloGame50Points >= achievement.requirementLevel;
 				
 			case RequirementType.Win2PlayerTilePercent:
 				// A fraction such as 0.5 becomes 50 to compare with requirementLevel, and the cast
 				// truncates, so 0.499 gives 49.
-				return (int)(PlayerStats.HighestPercentageOfTiles2Player*100f) >= isUnlocked.requirementLevel;
+				return (int)(PlayerStats.HighestPercentageOfTiles2Player*100f) >= achievement.requirementLevel;
 			
 			case RequirementType.Score4PlayerRange1:
-				return PlayerStats.Score4PlayerWinRange1 >= isUnlocked.requirementLevel;
+				return PlayerStats.Score4PlayerWinRange1 >= achievement.requirementLevel;
 			
 			case RequirementType.Score4PlayerRange2:
-				return PlayerStats.Score4PlayerWinRange2 >= isUnlocked.requirementLevel;
+				return PlayerStats.Score4PlayerWinRange2 >= achievement.requirementLevel;
 			
 			case RequirementType.Score4PlayerRange3:
-				return PlayerStats.Score4PlayerWinRange3 >= isUnlocked.requirementLevel;
+				return PlayerStats.Score4PlayerWinRange3 >= achievement.requirementLevel;
 		}
 		
 		// Requirement types with no case are never achieved.

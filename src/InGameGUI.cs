@@ -314,23 +314,23 @@ public class InGameGUI : MonoBehaviour {
         // The players array is treated as seating order, and the GUI slots are filled starting
         // from the starting player and wrapping to index 0. For example, with 4 players and
         // starting index 2, the order is 2, 3, 0, 1.
-        Player[] sortedPlayers = GameManager.players;
+        Player[] players = GameManager.players;
 
-        if (sortedPlayers == null) {
+        if (players == null) {
             return;
         }
 
         int index = 0;
         GameObject curPlayerGUI;
         int curPlayerIndex = GameManager.startingPlayerIndex;
-        while (index < sortedPlayers.Length) {
+        while (index < players.Length) {
             // The wrap is checked at the top of each pass, so a starting index at or past the
             // length also begins at 0.
-            if (curPlayerIndex >= sortedPlayers.Length) {
+            if (curPlayerIndex >= players.Length) {
                 curPlayerIndex = 0;
             }
 
-            switch (sortedPlayers[curPlayerIndex].color) {
+            switch (players[curPlayerIndex].color) {
                 case Player.PlayerColor.Blue:
                     curPlayerGUI = PlayerGUIBlue;
                     break;

@@ -25,7 +25,7 @@ public class Player
 	public int ID;
 	public ControllerType controller;
 	public int score;
-	public Player.PlayerColor color;
+	public PlayerColor color;
 	public int numTiles;
 	public int biggestFishTileCollected;
     public int numComputerPenguinsKilledInOneMove;

@@ -372,7 +372,7 @@ public class penguinMethods : MonoBehaviour
 		activeMesh.animation.Play(kAnimationNameDeath);
 		
 		// Play Sound
-		if ((UInt32) UnityEngine.Random.Range(0, 100) % 2 == 0)
+		if (UnityEngine.Random.Range(0, 100) % 2 == 0)
 		{
 			AudioManager.Instance.PlayAudioOneShot(SoundDeath1);
 		}
