@@ -34,7 +34,7 @@ public class AchievementsGUI : MonoBehaviour {
 		
 		for (int i=0; i<numAchievements; i++)
 		{
-			UIListItemContainer listItem = (UIListItemContainer)AchievementsScrollList.CreateItem(AchievementListItem.gameObject);
+			UIListItemContainer listItem = (UIListItemContainer)AchievementsScrollList.CreateItem(AchievementListItem);
 			AchievementListItem itemParts = listItem.gameObject.GetComponent<AchievementListItem>();
 			
 			AchievementManager.Achievement achievement = manager.GetAchievementData(i);
@@ -63,7 +63,7 @@ public class AchievementsGUI : MonoBehaviour {
 	{
 		// The camera moves to this menu's view to turn screen corner (0,0) into world space, then
 		// is put back.
-		Vector3 oldCameraTransform = Camera.mainCamera.transform.position;
+		Vector3 oldCameraPosition = Camera.mainCamera.transform.position;
 		
 		Camera.mainCamera.transform.position = CameraTransform.position;
 		// The depth is the button's distance from the camera, so the button keeps its current
@@ -77,6 +77,6 @@ public class AchievementsGUI : MonoBehaviour {
 													ListSlider.transform.position.y,
 													ListSlider.transform.position.z);
 		
-		Camera.mainCamera.transform.position = oldCameraTransform;
+		Camera.mainCamera.transform.position = oldCameraPosition;
 	}
 }

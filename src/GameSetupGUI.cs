@@ -66,25 +66,25 @@ public class gameSetupGUI : MonoBehaviour {
 	void Start () {		
 		IUIObject uiObject = null;
 		
-		buttonCompPlay = (UIButton) ButtonPlay.GetComponent<UIButton>();
+		buttonCompPlay = ButtonPlay.GetComponent<UIButton>();
 		
 		uiObject = (IUIObject)ButtonRed.GetComponent( typeof( IUIObject ) );
 		uiObject.AddValueChangedDelegate( new EZValueChangedDelegate( ButtonValueChanged ) );
-		buttonCompRed = (UIStateToggleBtn) ButtonRed.GetComponent<UIStateToggleBtn>();
+		buttonCompRed = ButtonRed.GetComponent<UIStateToggleBtn>();
 		
 		uiObject = (IUIObject)ButtonGreen.GetComponent( typeof( IUIObject ) );
 		uiObject.AddValueChangedDelegate( new EZValueChangedDelegate( ButtonValueChanged ) );
-		buttonCompGreen = (UIStateToggleBtn) ButtonGreen.GetComponent<UIStateToggleBtn>();
+		buttonCompGreen = ButtonGreen.GetComponent<UIStateToggleBtn>();
 		
 		uiObject = (IUIObject)ButtonBlue.GetComponent( typeof( IUIObject ) );
 		uiObject.AddValueChangedDelegate( new EZValueChangedDelegate( ButtonValueChanged ) );
-		buttonCompBlue = (UIStateToggleBtn) ButtonBlue.GetComponent<UIStateToggleBtn>();
+		buttonCompBlue = ButtonBlue.GetComponent<UIStateToggleBtn>();
 		
 		uiObject = (IUIObject)ButtonYellow.GetComponent( typeof( IUIObject ) );
 		uiObject.AddValueChangedDelegate( new EZValueChangedDelegate( ButtonValueChanged ) );
-		buttonCompYellow = (UIStateToggleBtn) ButtonYellow.GetComponent<UIStateToggleBtn>();
+		buttonCompYellow = ButtonYellow.GetComponent<UIStateToggleBtn>();
 		
-		computerDifficultyComp = (UIStateToggleBtn) ComputerDifficulty.GetComponent<UIStateToggleBtn>();
+		computerDifficultyComp = ComputerDifficulty.GetComponent<UIStateToggleBtn>();
 		uiObject = (IUIObject)ComputerDifficulty.GetComponent( typeof( IUIObject ) );
 		uiObject.AddInputDelegate( new EZInputDelegate( InputDelegateDifficulty ) );
 			
@@ -181,7 +181,7 @@ public class gameSetupGUI : MonoBehaviour {
 	#region Public methods
 	public void SetCurrentLevelIsLocked(bool isLocked) {
 		// Guards against calls that arrive before Start has set the Play button.
-		if ((bool)buttonCompPlay) {
+		if (buttonCompPlay) {
 			levelIsValid = !	isLocked;
 			CheckPlayButtonEnabled();
 		}

@@ -263,14 +263,14 @@ public class GameSetupLevelViewer : MonoBehaviour
 	
 	private void LoadLevelTextures()
 	{
-		bool done = true;
+		bool loading = true;
 		int index = 0;
 		string resource = string.Empty;
 		
 		// Load the open levels
-		while ( done )
+		while ( loading )
 		{
-			// Loads exactly kNumLevels entries, resources level0 to level14; done is never
+			// Loads exactly kNumLevels entries, resources level0 to level14; loading is never
 			// cleared, so this is the only exit.
 			if ( index >= kNumLevels )
 			{

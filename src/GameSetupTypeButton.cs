@@ -18,7 +18,7 @@ public class GameSetupTypeButton : MonoBehaviour
 	private void Start()
 	{
 		IUIObject obj = (IUIObject)button.gameObject.GetComponent(typeof(IUIObject));
-        obj.AddInputDelegate(this.InputDelegatePlayerType);
+        obj.AddInputDelegate(InputDelegatePlayerType);
 		
 		// Starts the idle loop at a random point so several seat buttons do not animate in sync.
 		MeshPenguin.animation["idle"].time = Random.Range( 0, MeshPenguin.animation["idle"].length);
@@ -129,7 +129,7 @@ public class GameSetupTypeButton : MonoBehaviour
 		MeshPenguin.SetActiveRecursively(true);
 		ImageAI.SetActiveRecursively(false);
 		
-		SkinnedMeshRenderer penguinRenderer = MeshPenguin.gameObject.GetComponentInChildren<SkinnedMeshRenderer>();
+		SkinnedMeshRenderer penguinRenderer = MeshPenguin.GetComponentInChildren<SkinnedMeshRenderer>();
 		penguinRenderer.material = MaterialNormal;
 		// Setting .material gives the renderer its own instance, so blacking this seat does not
 		// tint other users of MaterialNormal.
@@ -144,7 +144,7 @@ public class GameSetupTypeButton : MonoBehaviour
 		MeshPenguin.SetActiveRecursively(true);
 		ImageAI.SetActiveRecursively(false);
 		
-		SkinnedMeshRenderer penguinRenderer = MeshPenguin.gameObject.GetComponentInChildren<SkinnedMeshRenderer>();
+		SkinnedMeshRenderer penguinRenderer = MeshPenguin.GetComponentInChildren<SkinnedMeshRenderer>();
 		penguinRenderer.material = MaterialNormal;
 		penguinRenderer.material.color = new Color(1, 1, 1, 1);
 	}

@@ -36,7 +36,7 @@ public class ResourceLoader : MonoBehaviour{
 	/// </summary>
 	void Awake() {
 		if (myInstance != null && myInstance != this) {
-			Destroy(this.gameObject);
+			Destroy(gameObject);
 			return;
 		}
 		

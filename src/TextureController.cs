@@ -18,7 +18,7 @@ public class TextureController : MonoBehaviour {
 		// A scale of 2 or more on x shows the blink material; anything smaller shows the regular
 		// one.
 		if(transform.localScale.x >= 2.0f) {
-			surface.gameObject.renderer.sharedMaterial = blink;
+			surface.renderer.sharedMaterial = blink;
 		} else if(transform.localScale.x < 2.0f) {
 			surface.renderer.sharedMaterial = regular;
 		}

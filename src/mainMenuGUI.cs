@@ -72,7 +72,7 @@ public class mainMenuGUI : MonoBehaviour
 		// The comparison allows a 0.01 tolerance because width/height rarely comes out exact in
 		// float, e.g. 480/320 = 1.5 but 1024/768 = 1.3333334. Any other ratio leaves
 		// DisplayAspectRatio unchanged.
-		if (Mathf.Abs(ratio - 1.3333334f) < 0.01f)
+		if (Mathf.Abs(ratio - 4f / 3f) < 0.01f)
 		{
 			GameManager.DisplayAspectRatio = GameManager.DeviceAspectRatio.FourByThree;
 		}

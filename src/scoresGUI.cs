@@ -271,7 +271,7 @@ public class scoresGUI : MonoBehaviour {
 			
 			// The flair is placed at the points image of the winner, then scaled up from zero in x
 			// and y.
-			WinnerFlairParent.transform.position = new Vector3(labelObj.transform.position.x, labelObj.transform.position.y, labelObj.transform.position.z);
+			WinnerFlairParent.transform.position = labelObj.transform.position;
 			AnimateScale.Do(
 				WinnerFlairParent,
 				EZAnimation.ANIM_MODE.FromTo,
@@ -449,7 +449,7 @@ public class scoresGUI : MonoBehaviour {
 			int index = 0;
 			// Walk the players starting from the starting player and wrap back to 0 at the end, so
 			// with 4 players and a start of 2 the order is 2, 3, 0, 1.
-			int i2 = GameManager.startingPlayerIndex;
+			int playerIndex = GameManager.startingPlayerIndex;
 			
 			GameObject parentObj = null;
 			GameObject meshObj = null;
@@ -457,13 +457,13 @@ public class scoresGUI : MonoBehaviour {
 			
 			foreach(Player playerCur in GameManager.players)
 			{
-				if(i2 >= GameManager.players.Length)
+				if(playerIndex >= GameManager.players.Length)
 				{
-					i2 = 0;
+					playerIndex = 0;
 				}
 				
 				// assign correct player area objects
-				switch(GameManager.players[i2].color)
+				switch(GameManager.players[playerIndex].color)
 				{
 				case Player.PlayerColor.Blue:
 					parentObj = PlayerParentBlue;
@@ -494,7 +494,7 @@ public class scoresGUI : MonoBehaviour {
 				parentObj.SetActiveRecursively(true);
 				
 				// disable human or ai mesh and label depending on player type
-				if(GameManager.players[i2].controller == Player.ControllerType.computer)
+				if(GameManager.players[playerIndex].controller == Player.ControllerType.computer)
 				{
 					meshObj.SetActiveRecursively(false);
 					aiObj.SetActiveRecursively(true);
@@ -507,7 +507,7 @@ public class scoresGUI : MonoBehaviour {
 				
 				// increase for next iteration
 				index++;
-				i2++;
+				playerIndex++;
 			}
 		}
 		// use given gamemanager data for scores
@@ -540,7 +540,7 @@ public class scoresGUI : MonoBehaviour {
 			
 			// order player areas by starting player index
 			int index = 0;
-			int i2 = GameManager.startingPlayerIndex;
+			int playerIndex = GameManager.startingPlayerIndex;
 			
 			GameObject parentObj = null;
 			GameObject meshObj = null;
@@ -551,13 +551,13 @@ public class scoresGUI : MonoBehaviour {
 			
 			foreach(Player playerCur in GameManager.players)
 			{
-				if(i2 >= GameManager.players.Length)
+				if(playerIndex >= GameManager.players.Length)
 				{
-					i2 = 0;
+					playerIndex = 0;
 				}
 				
 				// assign correct player area objects
-				switch(GameManager.players[i2].color)
+				switch(GameManager.players[playerIndex].color)
 				{
 				case Player.PlayerColor.Blue:
 					parentObj = PlayerParentBlue;
@@ -588,10 +588,10 @@ public class scoresGUI : MonoBehaviour {
 				parentObj.SetActiveRecursively(true);
 				
 				// disable human or ai mesh and label depending on player type
-				if(GameManager.players[i2].controller == Player.ControllerType.computer)
+				if(GameManager.players[playerIndex].controller == Player.ControllerType.computer)
 				{
 					meshObj.SetActiveRecursively(false);
-					// When a colour matches no case, parentObj is null and the call below throws.
+					// When a colour matches no case, parentObj is null and showing it above throws.
 					// Every player colour must be one of the four.
 					aiObj.SetActiveRecursively(true);
 				}
@@ -669,7 +669,7 @@ public class scoresGUI : MonoBehaviour {
 				
 				// increase for next iteration
 				index++;
-				i2++;
+				playerIndex++;
 			}
 		}
 		
