@@ -515,14 +515,13 @@ public class GameManager : MonoBehaviour {
                 }
                 
                 // Remove this penguin from the game
-                penguinMethods pmove = penguin.GetComponent<penguinMethods>();
-                penguinDeathQueue.Enqueue(pmove);
+                penguinDeathQueue.Enqueue(penguinCheck);
 
                 // The penguin leaves the play list as soon as it is queued, so penguin counts and
                 // the end-game check treat it as gone while its death animation still plays.
-                penguins.Remove(pmove);
+                penguins.Remove(penguinCheck);
                 
-                pmove.CurrentState = penguinMethods.PenguinStates.Dying;
+                penguinCheck.CurrentState = penguinMethods.PenguinStates.Dying;
             }
         }
 
@@ -1202,7 +1201,7 @@ public class GameManager : MonoBehaviour {
         GameManager.tilesArray = new GameObject[GameManager.boardLayout.GetLength(0), GameManager.boardLayout.GetLength(1)];
         int i = 0;
         GameObject newTile = null;
-        tileMethods t2 = null;
+        tileMethods newTileMethods = null;
         this.startingNumTiles = 0;
 
         int numTile1 = 0;
@@ -1210,8 +1209,7 @@ public class GameManager : MonoBehaviour {
         // Lay the tile out
         for (int x = 0; x < GameManager.boardLayout.GetLength(0); x++)
         {
-            // Row position along z, passed as the z coordinate below.
-            float yOffset = this.zOffset + (x * this.tileSpacing); // do only once per row
+            float zPos = this.zOffset + (x * this.tileSpacing); // do only once per row
             for (int y = 0; y < GameManager.boardLayout.GetLength(1); y++)
             {
                 // Layout cells below 1 stay empty. On fixed levels a cell's value is its fish
@@ -1220,7 +1218,7 @@ public class GameManager : MonoBehaviour {
                 {
                     // Columns sit 0.583 tile spacings apart. For example, with tileSpacing 2,
                     // column 3 is 3.498 from xOffset.
-                    float xOffset = this.xOffset + (y * this.tileSpacing * 0.583f);
+                    float xPos = this.xOffset + (y * this.tileSpacing * 0.583f);
                     
                     
                     int numFish = 1;
@@ -1238,22 +1236,22 @@ public class GameManager : MonoBehaviour {
                     {
                         case 1:
                             numTile1++;
-                            newTile = (GameObject)Instantiate(this.tile1Fish, new Vector3(xOffset, yTileOffset, yOffset), base.transform.rotation);
+                            newTile = (GameObject)Instantiate(this.tile1Fish, new Vector3(xPos, yTileOffset, zPos), transform.rotation);
                             break;
                         case 2:
-                            newTile = (GameObject)Instantiate(this.tile2Fish, new Vector3(xOffset, yTileOffset, yOffset), base.transform.rotation);
+                            newTile = (GameObject)Instantiate(this.tile2Fish, new Vector3(xPos, yTileOffset, zPos), transform.rotation);
                             break;
                         case 3:
-                            newTile = (GameObject)Instantiate(this.tile3Fish, new Vector3(xOffset, yTileOffset, yOffset), base.transform.rotation);
+                            newTile = (GameObject)Instantiate(this.tile3Fish, new Vector3(xPos, yTileOffset, zPos), transform.rotation);
                             break;
                     }
-                    t2 = newTile.GetComponent<tileMethods>();
-                    t2.numberOfFish = numFish;
+                    newTileMethods = newTile.GetComponent<tileMethods>();
+                    newTileMethods.numberOfFish = numFish;
                     i++;
                     
                     newTile.name = HelperMethods.GetTileNameForPos(x, y);
-                    t2.row = x;
-                    t2.col = y;
+                    newTileMethods.row = x;
+                    newTileMethods.col = y;
 
                     // The row and column must exist to be added to the tilesArray
                     GameManager.tilesArray[x, y] = newTile;
@@ -1399,15 +1397,15 @@ public class GameManager : MonoBehaviour {
                 }
 
                 // Update achievement ranges
-                if (highestValue <= 34 && highestValue >= 25)
+                if (highestValue <= AchievementManager.kRange1High && highestValue >= AchievementManager.kRange1Low)
                 {
                     PlayerStats.Score4PlayerWinRange1 = 1;
                 }
-                else if (highestValue <= 44 && highestValue >= 35)
+                else if (highestValue <= AchievementManager.kRange2High && highestValue >= AchievementManager.kRange2Low)
                 {
                     PlayerStats.Score4PlayerWinRange2 = 1;
                 }
-                else if( highestValue >= 45 )
+                else if( highestValue >= AchievementManager.kRange3Low )
                 {
                     PlayerStats.Score4PlayerWinRange3 = 1;
                 }
@@ -1455,10 +1453,10 @@ public class GameManager : MonoBehaviour {
         if (timeLeft <= 0)
         {
             // Kill a random penguin
-            List<GameObject> penguins = HelperMethods.GetPenguinsForPlayer(playerTurn);
+            List<GameObject> playerPenguins = HelperMethods.GetPenguinsForPlayer(playerTurn);
 
             // If thre are no penguins, move to the next player... the end game state will handle everything else.
-            if( penguins.Count == 0 )
+            if( playerPenguins.Count == 0 )
             {
                 MoveToNextPlayer();
                 return;
@@ -1474,13 +1472,13 @@ public class GameManager : MonoBehaviour {
                 selectedPenguin = null;
             }
 
-            if ( penguins.Count > 0 )
+            if ( playerPenguins.Count > 0 )
             {
-                int randomPenguin = Random.Range(0, penguins.Count);
-                penguinMethods deadPenguin = penguins[randomPenguin].GetComponent<penguinMethods>();
+                int randomPenguin = Random.Range(0, playerPenguins.Count);
+                penguinMethods deadPenguin = playerPenguins[randomPenguin].GetComponent<penguinMethods>();
 
                 deadPenguin.RemovePenguin();
-                GameManager.penguins.Remove(deadPenguin);
+                penguins.Remove(deadPenguin);
                 deadPenguin.GetCurrentTile().GetComponent<tileMethods>().HideTileWithPenguin();
             }
 

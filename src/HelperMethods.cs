@@ -59,7 +59,7 @@ public class HelperMethods : MonoBehaviour
 			
 			foreach(tileMethods tile in path)
 			{
-				totalFish += (int)tile.numberOfFish;
+				totalFish += tile.numberOfFish;
 			}
 			
 			// Strict comparison keeps the earliest path on ties.
@@ -385,8 +385,8 @@ public class HelperMethods : MonoBehaviour
 	public static List<tileMethods> HideOrphanTiles(tileMethods tileRemoved)
 	{
 		List<tileMethods> verifiedOK 			= new List<tileMethods>();
-		List<tileMethods> touchedTiles 		= new List<tileMethods>();
-		List<tileMethods> orphanHelperToCheck 	= new List<tileMethods>(); 
+		List<tileMethods> toCheck 				= new List<tileMethods>();
+		List<tileMethods> touchedTiles 		= new List<tileMethods>(); 
 		List<tileMethods> orphanedTiles 		= new List<tileMethods>(); 
 		
 		List<tileMethods> nieghbors = TileNeighbors(tileRemoved);
@@ -399,15 +399,13 @@ public class HelperMethods : MonoBehaviour
 
 			// The work lists are per region; clearing them stops tiles from a previous region
 			// leaking into this result.
+			toCheck.Clear();
 			touchedTiles.Clear();
-			orphanHelperToCheck.Clear();
 			
-			// The lists are passed in the helper's own order, toCheck then touchedTiles, so
-			// orphanHelperToCheck receives the tiles actually visited.
-			if(OrphanHelperTileIsConnectedToPenguin(tile, ref touchedTiles, ref orphanHelperToCheck, ref verifiedOK))
+			if(OrphanHelperTileIsConnectedToPenguin(tile, ref toCheck, ref touchedTiles, ref verifiedOK))
 				continue;
 
-			orphanedTiles.AddRange(orphanHelperToCheck);
+			orphanedTiles.AddRange(touchedTiles);
 			
 		}
 		
@@ -631,7 +629,7 @@ public class HelperMethods : MonoBehaviour
 		tileMethods legalMoveTile = null;
 		List<tileMethods> legalMoveTileNeighbors = new List<tileMethods>();
 		
-		int victimPlayerIndex = -1;
+		int bestVictimScore = -1;
 		
 		penguinMethods victimFound = null;
 		tileMethods moveTheKillerMakes = null;
@@ -673,13 +671,12 @@ public class HelperMethods : MonoBehaviour
 								if(penguin.ownedBy == penguinKiller.ownedBy)
 									break;	
 																
-								// victimPlayerIndex holds the best victim owner's score so far,
-								// not an index; starting at -1 lets a score of 0 qualify.
-								if(GameManager.players[penguin.ownedBy].score > victimPlayerIndex)
+								// Starting at -1 lets a score of 0 qualify.
+								if(GameManager.players[penguin.ownedBy].score > bestVictimScore)
 								{
 									victimFound = penguin;
 									moveTheKillerMakes = legalMoveTile;
-									victimPlayerIndex = GameManager.players[penguin.ownedBy].score;
+									bestVictimScore = GameManager.players[penguin.ownedBy].score;
 								}
 							}
 						}
@@ -817,15 +814,8 @@ public class HelperMethods : MonoBehaviour
 		tileMethods tile;
 		List<tileMethods> returnList = new List<tileMethods>();
 		
-		GameObject tileToCheck, tileToCheck2, tileToCheck3, tileToCheck4, tileToCheck5, tileToCheck6 = null;
+		GameObject tileToCheck, tileToCheck2, tileToCheck3, tileToCheck4, tileToCheck5, tileToCheck6;
 
-		tileToCheck6 = null;
-		tileToCheck5 = null;
-		tileToCheck4 = null;
-		tileToCheck3 = null;
-		tileToCheck2 = null;
-		tileToCheck = null;
-		
 		tileToCheck = HelperMethods.GetTileForPos(row, col-2);
 		tile = TileObjectVerify(tileToCheck);
 		if(tile != null)
