@@ -21,7 +21,7 @@ public class TileSprite : MonoBehaviour {
 	/// <summary>
 	/// Drops the whale slightly below the tile so the top-down sprite sits partly hidden.
 	/// </summary>
-	private static Vector3 whaleOffset = new Vector3(0, -.1f, -0);
+	private static Vector3 whaleOffset = new Vector3(0, -.1f, 0);
 	
 	private PackedSprite spriteObject;
 	private GameObject ripple;
@@ -37,7 +37,7 @@ public class TileSprite : MonoBehaviour {
 	void Start () {
 		destroyParentAfterRipple = false;
 		
-		spriteObject = (PackedSprite)gameObject.GetComponent<PackedSprite>();
+		spriteObject = gameObject.GetComponent<PackedSprite>();
 		InstantiateRipple();
 	}
 	
@@ -198,7 +198,7 @@ public class TileSprite : MonoBehaviour {
 		
 		// Fades to transparent grey in 0.3 s while the sink takes 0.5 s.
 		sinkFade = FadeSprite.Do(
-							(SpriteRoot)spriteObject,
+							spriteObject,
 							EZAnimation.ANIM_MODE.To,
 							new Color(.5f,.5f,.5f,0),
 							EZAnimation.cubicIn,

@@ -149,7 +149,7 @@ public class TilesManager : MonoBehaviour {
 			return yellowHighlightColor;
 		}
 		
-		Debug.Log("Warning - TilesManager.GetFinalColor() - Unfamiliar with player color: " + playerColor);
+		Debug.Log("Warning - TilesManager.GetHighlightColor() - Unfamiliar with player color: " + playerColor);
 		return Color.white;
 	}
 	

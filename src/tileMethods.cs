@@ -69,8 +69,8 @@ public class tileMethods : MonoBehaviour, System.IComparable<tileMethods> {
 		};
 	public static System.Comparison<tileMethods> AIMoveToComparison = (tile1, tile2) => {
 		// calculate weighted algorithm for move to priority
-		float value1 = tile1.numberOfFish * 5f + tile1.threatValue + tile1.schoolValue * ((float)1 / (float)tile1.numberOfPathsOut);
-		float value2 = tile2.numberOfFish * 5f + tile2.threatValue + tile2.schoolValue * ((float)1 / (float)tile2.numberOfPathsOut);
+		float value1 = tile1.numberOfFish * 5f + tile1.threatValue + tile1.schoolValue * (1f / tile1.numberOfPathsOut);
+		float value2 = tile2.numberOfFish * 5f + tile2.threatValue + tile2.schoolValue * (1f / tile2.numberOfPathsOut);
 		return  value1.CompareTo(value2);
 	};
 	
@@ -224,24 +224,24 @@ public class tileMethods : MonoBehaviour, System.IComparable<tileMethods> {
 		// valid index into players.
 		Player.PlayerColor color = GameManager.players[GameManager.playerTurn].color;
 
-		if(color == global::Player.PlayerColor.Red)
+		if(color == Player.PlayerColor.Red)
 		{
 			return RedColorHighlight;
 		}
-		else if(color == global::Player.PlayerColor.Blue)
+		else if(color == Player.PlayerColor.Blue)
 		{
 			return BlueColorHighlight;
 		}
-		else if(color == global::Player.PlayerColor.Green)
+		else if(color == Player.PlayerColor.Green)
 		{
 			return GreenColorHighlight;
 		}
-		else if(color == global::Player.PlayerColor.Yellow)
+		else if(color == Player.PlayerColor.Yellow)
 		{
 			return YellowColorHighlight;
 		}
 		
-		Debug.Log("Warning - TilesManager.GetFinalColor() - Unfamiliar with player color: " + color);
+		Debug.Log("Warning - tileMethods.GetFinalColor() - Unfamiliar with player color: " + color);
 		return Color.white;
 	}
 	
